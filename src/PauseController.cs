@@ -46,7 +46,7 @@ public class PauseController : MonoBehaviour
         {
             if (AudioListener.volume > 0.5f)
             {
-                AudioListener.volume = Mathf.Lerp(AudioListener.volume, 0.5f, Time.deltaTime * 100f);
+                AudioListener.volume = Mathf.Lerp(AudioListener.volume, 0.5f, Time.unscaledDeltaTime * 100f);
             }
         }
 

@@ -213,6 +213,7 @@ namespace UnityEngine
         internal static double now;
         public static float time => (float)now;
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime => (float)Host.FrameTime;
         public static float timeScale = 1;
     }
 
