@@ -29,7 +29,10 @@ public class Done_DestroyByContact : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-        
+        // Once hp is spent, later contacts before the deferred destroy neither hit nor score again.
+        if (hp <= 0)
+            return;
+
 		// Boundary and enemy colliders are ignored here, and pickups never take or deal contact
 		// damage on either side.
 		if (other.tag == "Boundary" || other.tag == "Enemy" || other.tag == "EnemyBolt"

@@ -253,6 +253,9 @@ public class Done_PlayerController : MonoBehaviour
                 if (WeaponCount > 1)
                 {
                     WeaponCount -= 1;
+                    // A running fire pickup keeps its rate; its end reloads the new level.
+                    if (timerFire >= 5)
+                        Reload();
                 }
             }
             else

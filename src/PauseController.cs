@@ -64,6 +64,7 @@ public class PauseController : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.P))
         {
+            sc.EnableEvent();
             shop = !shop;
         }
 

@@ -166,6 +166,13 @@ public class PlayerTests : Play
         Assert.True(Gone(enemy));
         Assert.Equal("Score: 20", Text("Score"));
         Assert.Equal(1, Count("Explosion"));
+
+        Spawn(Gc.hazards[0], 4, 5);
+        Spawn(Pc.shot, 4, 5);
+        Spawn(Pc.shot, 4, 5);
+        Host.Run(0.04);
+        Assert.Equal("Score: 30", Text("Score"));
+        Assert.Equal(2, Count("Explosion"));
     }
 
     [Fact]

@@ -133,6 +133,12 @@ public class WaveTests : Play
         Assert.Equal((0, Wave.boss), (Gc.bossCount, Gc.currentType));
         Host.Run(0.1);
         Assert.Equal((1, Wave.asteroids), (Gc.bossCount, Gc.currentType));
+
+        var boss = Spawn(Gc.bosses[0], 0, 12);
+        foreach (var part in Children("Boss")) Object.Destroy(part.gameObject);
+        Host.Run(1.04);
+        Assert.True(Gone(boss));
+        Assert.Equal(2, Gc.bossCount);
     }
 
     [Fact]
