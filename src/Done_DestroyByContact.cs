@@ -11,7 +11,7 @@ public class Done_DestroyByContact : MonoBehaviour
     public GameObject[] bonus;
     public int scoreValue;
     public int hp;
-    private int r;
+    private int bonusIndex;
     private Done_GameController gameController;
 
     void Start()
@@ -104,8 +104,8 @@ public class Done_DestroyByContact : MonoBehaviour
                     // This is a one in ten chance, since Range(0, 10) yields 0 to 9.
                     if (Random.Range(0, 10) == 1)
                     {
-                        r = Random.Range(0, bonus.Length);
-                        Instantiate(bonus[r], transform.position, bonus[r].transform.rotation);
+                        bonusIndex = Random.Range(0, bonus.Length);
+                        Instantiate(bonus[bonusIndex], transform.position, bonus[bonusIndex].transform.rotation);
                     }
                 }
             }

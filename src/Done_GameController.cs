@@ -217,11 +217,11 @@ public class Done_GameController : MonoBehaviour
 		scoreText.text = "Score: " + score;
 	}
 
-    public void AddMoney(int newScoreValue)
+    public void AddMoney(int newMoneyValue)
     {
         if (!gameOver)
         {
-            money += newScoreValue;
+            money += newMoneyValue;
             UpdateMoney();
         }
     }

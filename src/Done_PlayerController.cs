@@ -26,7 +26,7 @@ public class Done_PlayerController : MonoBehaviour
     public bool imm;
     private Color col;
     private Material mat;
-    private int t; 
+    private int blinkCount; 
     private bool dmgTaken;
     public GameObject shot;
     private float timer = 3f;
@@ -65,7 +65,7 @@ public class Done_PlayerController : MonoBehaviour
     void Update()
     {
 
-        dmgTake();
+        DamageBlink();
         
         // Both timers idle at 5. A pickup sets one to 3, which counts down, and once below 0 it
         // resets to 5 and undoes the effect.
@@ -271,7 +271,7 @@ public class Done_PlayerController : MonoBehaviour
     /// After a hit, the alpha toggles every 0.25 s once the timer falls below 2.5. After 3 s, full
     /// opacity and the collider return.
     /// </summary>
-    private void dmgTake()
+    private void DamageBlink()
     {
         if (dmgTaken)
         {
@@ -284,8 +284,8 @@ public class Done_PlayerController : MonoBehaviour
             {
                 timer = 3f;
                 nextTimer = 2.5f;
-                // An even t makes the next blink start transparent.
-                t = 6;
+                // An even blinkCount makes the next blink start transparent.
+                blinkCount = 6;
                 dmgTaken = false;
 
                 col = new Color(col.r, col.g, col.b, 1f);
@@ -300,7 +300,7 @@ public class Done_PlayerController : MonoBehaviour
             if (timer < nextTimer)
             {
 
-                if (t % 2 == 0)
+                if (blinkCount % 2 == 0)
                 {
                     col = new Color(col.r, col.g, col.b, 0.1f);
 
@@ -308,7 +308,7 @@ public class Done_PlayerController : MonoBehaviour
 
                     transform.GetChild(2).GetComponent<MeshRenderer>().material = mat;
                     
-                    t++;
+                    blinkCount++;
                 }
                 else
                 {
@@ -318,7 +318,7 @@ public class Done_PlayerController : MonoBehaviour
 
                     transform.GetChild(2).GetComponent<MeshRenderer>().material = mat;
 
-                    t++;
+                    blinkCount++;
                 }
                 nextTimer -= 0.25f;
             }

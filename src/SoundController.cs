@@ -7,20 +7,20 @@ using UnityEngine;
 
 public class SoundController : MonoBehaviour {
 
-    AudioSource A;
+    AudioSource audioSource;
 
     float volume;
 
 	void Start () {
-        A = GetComponent<AudioSource>();
-        volume = A.volume;
+        audioSource = GetComponent<AudioSource>();
+        volume = audioSource.volume;
         if (PlayerPrefs.GetInt("Sound") == 1)
         {
-            A.volume = volume;
+            audioSource.volume = volume;
         }else
         if (PlayerPrefs.GetInt("Sound") == 0)
         {
-            A.volume = 0;
+            audioSource.volume = 0;
         }
 
     }
