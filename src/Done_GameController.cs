@@ -43,7 +43,6 @@ public class Done_GameController : MonoBehaviour
         enemies,
         boss
     }
-    private int count;
     private GameObject boss;
     private GameObject hazard;
     public WaveType currentType = WaveType.asteroids;
